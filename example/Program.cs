@@ -10,7 +10,7 @@ using Verse;
 CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
 foreach (var type in typeof(HediffDef_AgeModifier).Assembly.GetTypes())
 {
-    if (type.IsDefined(typeof(StaticConstructorOnStartupAttribute)))
+    if (type.IsDefined(typeof(StaticConstructorOnStartupAttribute), false))
         RuntimeHelpers.RunClassConstructor(type.TypeHandle);
 }
 
