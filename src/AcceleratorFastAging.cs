@@ -37,7 +37,7 @@ namespace AcceleratorAgeTracker
     // 每次 Hediff 变化时刷新缓存的 Dictionary
     public static class AgeModifierCache
     {
-        static Dictionary<int, float> cache = new Dictionary<int, float>();
+        static Dictionary<int, (float age, float mult)> cache = new Dictionary<int, (float age, float mult)>();
 
         public static float GetMultiplier(Pawn pawn)
         {
@@ -46,17 +46,17 @@ namespace AcceleratorAgeTracker
                 return 1f;
 
             int id = pawn.thingIDNumber;
-            // Keyed by thingIDNumber, so the stored factor is not refreshed as age advances along
-            // the curve, only after a hediff change.
-            if (!cache.TryGetValue(id, out float mult))
+            float age = pawn.ageTracker.AgeBiologicalYearsFloat;
+            // Keyed by thingIDNumber; recomputed when the pawn's age or hediffs change.
+            if (!cache.TryGetValue(id, out var entry) || entry.age != age)
             {
-                mult = RecalculateMultiplier(pawn);
-                cache[id] = mult;
+                entry = (age, RecalculateMultiplier(pawn));
+                cache[id] = entry;
             }
-            return mult;
+            return entry.mult;
         }
 
-        // 重新计算并缓存——仅在 hediff 变化时调用
+        // 重新计算——在 hediff 变化或年龄增长后调用
         public static float RecalculateMultiplier(Pawn pawn)
         {
             float mult = 1f;

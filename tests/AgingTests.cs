@@ -27,6 +27,8 @@ public class AgingTests
     {
         var pawn = MakePawn(true, new SimpleCurve((0f, 1f), (60f, 3f)), new SimpleCurve((0f, 1.5f)));
         Assert.Equal(3f, pawn.ageTracker.BiologicalTicksPerTick);
+        pawn.ageTracker.AgeBiologicalYearsFloat = 45f;
+        Assert.Equal(3.75f, pawn.ageTracker.BiologicalTicksPerTick);
     }
 
     [Fact]
