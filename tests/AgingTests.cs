@@ -32,7 +32,7 @@ public class AgingTests
     }
 
     [Fact]
-    public void FactorIsRecomputedOnlyAfterNotification()
+    public void FactorAtSameAgeIsRecomputedOnlyAfterNotification()
     {
         var pawn = MakePawn(true, new SimpleCurve((0f, 2f)));
         Assert.Equal(2f, pawn.ageTracker.BiologicalTicksPerTick);
